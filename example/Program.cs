@@ -1,11 +1,13 @@
 // Stand-in for the phone: starts the app, opens the first page its manifest names, turns each line
 // typed on standard input into a click, a touch gesture or the Back key, runs one frame after each,
 // and prints the pages shown, the sounds played and the frames drawn.
+using System.Windows;
 using System.Windows.Controls;
 using System.Xml.Linq;
 using Microsoft.Phone.Controls;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
+using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input.Touch;
 
 namespace GuitarGame.Example
@@ -26,7 +28,7 @@ namespace GuitarGame.Example
                 switch (words[0])
                 {
                     case "click":
-                        frame.Tree().OfType<Button>().First(button => Equals(button.Content, words[1])).OnClick();
+                        frame.Tree().OfType<Button>().FirstOrDefault(button => Equals(button.Content, words[1]))?.OnClick();
                         break;
                     case "tap":
                         TouchPanel.AddGesture(new GestureSample(GestureType.Tap, Point(words[1]), default));
@@ -51,9 +53,9 @@ namespace GuitarGame.Example
                     Console.WriteLine("sound " + SoundEffect.Played[played]);
                 if (drawn)
                 {
-                    var device = SharedGraphicsDeviceManager.Current.GraphicsDevice;
+                    GraphicsDevice device = SharedGraphicsDeviceManager.Current.GraphicsDevice;
                     Console.WriteLine("frame: clear " + device.ClearColor);
-                    foreach (var draw in device.Draws)
+                    foreach (SpriteDraw draw in device.Draws)
                         Console.WriteLine("  " + draw.Texture + " at " + ((object)draw.Rectangle ?? draw.Position) + " " + draw.Color);
                 }
             }
@@ -68,7 +70,7 @@ namespace GuitarGame.Example
         static void Show(PhoneApplicationPage page)
         {
             Console.WriteLine("page " + page.GetType().Name + " (" + page.Orientation + ")");
-            foreach (var element in page.Tree())
+            foreach (UIElement element in page.Tree())
                 if (element is TextBlock text)
                     Console.WriteLine("  " + text.Text);
                 else if (element is Button button)
