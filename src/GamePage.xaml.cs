@@ -81,6 +81,8 @@ namespace GuitarGame
         protected override void OnNavigatedFrom(System.Windows.Navigation.NavigationEventArgs e)
         {
             timer.Stop();
+            // The sprite batch is made again on the next visit, so this one is released here.
+            spriteBatch.Dispose();
             SharedGraphicsDeviceManager.Current.GraphicsDevice.SetSharingMode(false);
 
             base.OnNavigatedFrom(e);

@@ -141,10 +141,18 @@ namespace Microsoft.Xna.Framework.Graphics
         public string Name { get; set; }
     }
 
-    public class SpriteBatch(GraphicsDevice graphicsDevice)
+    public class SpriteBatch(GraphicsDevice graphicsDevice) : IDisposable
     {
+        bool disposed;
+
         public void Begin()
         {
+            ObjectDisposedException.ThrowIf(disposed, this);
+        }
+
+        public void Dispose()
+        {
+            disposed = true;
         }
 
         public void Draw(Texture2D texture, Rectangle destinationRectangle, Color color)
