@@ -14,13 +14,20 @@ namespace GuitarGame.Example
 {
     public static class Program
     {
-        public static void Main()
+        // A new app with its frame on the first page that the manifest names, as the phone starts it.
+        public static App Start()
         {
             App app = new App();
-            PhoneApplicationFrame frame = app.RootFrame;
-            frame.Navigated += (sender, e) => Show((PhoneApplicationPage)e.Content);
             XElement manifest = XElement.Load(Path.Combine(AppContext.BaseDirectory, "Properties", "WMAppManifest.xml"));
-            frame.Navigate(new Uri("/" + manifest.Descendants("DefaultTask").First().Attribute("NavigationPage").Value, UriKind.Relative));
+            app.RootFrame.Navigate(new Uri("/" + manifest.Descendants("DefaultTask").First().Attribute("NavigationPage").Value, UriKind.Relative));
+            return app;
+        }
+
+        public static void Main()
+        {
+            PhoneApplicationFrame frame = Start().RootFrame;
+            Show((PhoneApplicationPage)frame.Content);
+            frame.Navigated += (sender, e) => Show((PhoneApplicationPage)e.Content);
             int played = 0;
             for (string line; (line = Console.ReadLine()) != null;)
             {

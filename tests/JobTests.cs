@@ -1,6 +1,6 @@
 using System.Windows.Controls;
-using System.Xml.Linq;
 using GuitarGame;
+using GuitarGame.Example;
 using Microsoft.Phone.Controls;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
@@ -19,15 +19,6 @@ namespace GuitarGame.Tests
         static readonly GestureSample Release = new GestureSample(GestureType.DragComplete, default, default);
 
         static GraphicsDevice Device => SharedGraphicsDeviceManager.Current.GraphicsDevice;
-
-        // A new app with its frame on the first page that the manifest names, as the phone starts it.
-        static App Launch()
-        {
-            App app = new App();
-            XElement manifest = XElement.Load(Path.Combine(AppContext.BaseDirectory, "Properties", "WMAppManifest.xml"));
-            app.RootFrame.Navigate(new Uri("/" + manifest.Descendants("DefaultTask").First().Attribute("NavigationPage").Value, UriKind.Relative));
-            return app;
-        }
 
         static App Play(App app)
         {
@@ -55,7 +46,7 @@ namespace GuitarGame.Tests
         [Fact]
         public void LaunchShowsTheMenuInPortrait()
         {
-            App app = Launch();
+            App app = Program.Start();
 
             MainPage page = Assert.IsType<MainPage>(app.RootFrame.Content);
             Assert.Same(app.RootFrame, app.RootVisual);
@@ -68,7 +59,7 @@ namespace GuitarGame.Tests
         [Fact]
         public void PlayOpensTheGameInLandscapeWithItsTimerRunning()
         {
-            App app = Play(Launch());
+            App app = Play(Program.Start());
 
             Assert.Equal(PageOrientation.Landscape, Assert.IsType<GamePage>(app.RootFrame.Content).Orientation);
             Assert.True(Device.SharingMode);
@@ -78,7 +69,7 @@ namespace GuitarGame.Tests
         [Fact]
         public void FramesDrawTheStringsAndTheMarkerOnlyWhileDragging()
         {
-            Play(Launch());
+            Play(Program.Start());
             SpriteDraw[] strings = new[] { 0, 400 }.SelectMany(x => new[] { 70, 150, 230, 310, 390 }
                 .Select(y => new SpriteDraw("string", new Rectangle(x, y, 400, 10), null, Color.Gray))).ToArray();
 
@@ -92,7 +83,7 @@ namespace GuitarGame.Tests
         [Fact]
         public void DownwardDragPlaysTheColumnItCrosses()
         {
-            Play(Launch());
+            Play(Program.Start());
 
             Assert.Empty(Touch(Drag(100, 50)));
             Assert.Equal(LeftColumn, Touch(Drag(100, 400)));
@@ -103,7 +94,7 @@ namespace GuitarGame.Tests
         [Fact]
         public void TapPlaysTheFirstString()
         {
-            Play(Launch());
+            Play(Program.Start());
 
             Assert.Equal(new[] { "5" }, Touch(new GestureSample(GestureType.Tap, new Vector2(300, 300), default)));
         }
@@ -111,7 +102,7 @@ namespace GuitarGame.Tests
         [Fact]
         public void BackStopsTheGameAndShowsTheMenu()
         {
-            App app = Play(Launch());
+            App app = Play(Program.Start());
 
             app.RootFrame.GoBack();
             Assert.IsType<MainPage>(app.RootFrame.Content);
@@ -156,7 +147,7 @@ namespace GuitarGame.Tests
         [Fact]
         public void OnlyDragSamplesMoveTheStroke()
         {
-            Play(Launch());
+            Play(Program.Start());
             GestureSample flick = new GestureSample(GestureType.Flick, new Vector2(100, 400), new Vector2(0, 350));
             GestureSample pinch = new GestureSample(GestureType.Pinch, new Vector2(100, 400), default);
 
