@@ -27,9 +27,8 @@ namespace Microsoft.Xna.Framework
         public override string ToString() => Name;
     }
 
-    public class GameTimerEventArgs(TimeSpan elapsedTime) : EventArgs
+    public class GameTimerEventArgs : EventArgs
     {
-        public TimeSpan ElapsedTime { get; } = elapsedTime;
     }
 
     public class GameTimer
@@ -70,7 +69,7 @@ namespace Microsoft.Xna.Framework
             bool drawn = false;
             foreach (GameTimer timer in timers)
             {
-                GameTimerEventArgs e = new GameTimerEventArgs(timer.UpdateInterval);
+                GameTimerEventArgs e = new GameTimerEventArgs();
                 timer.FrameAction?.Invoke(timer, EventArgs.Empty);
                 timer.Update?.Invoke(timer, e);
                 drawn |= timer.Draw != null;
