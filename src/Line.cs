@@ -12,7 +12,7 @@ namespace GuitarGame
 	{
 		int width, height;
 		Vector2 position;
-		Rectangle sourceRectangle;
+		Rectangle destinationRectangle;
 		DateTime lastPlayTime;
 		Color color;
 		SoundEffect sound;
@@ -35,7 +35,7 @@ namespace GuitarGame
 			this.height = height;
 			// The bar is drawn at position with the given size; with the defaults a string covers
 			// 400 by 10 pixels.
-			sourceRectangle = new Rectangle((int)position.X, (int)position.Y, width, height);
+			destinationRectangle = new Rectangle((int)position.X, (int)position.Y, width, height);
 		}
 
 		public void playSound()
@@ -55,7 +55,7 @@ namespace GuitarGame
 
 		public void Draw(SpriteBatch spriteBatch)
 		{
-			spriteBatch.Draw(stringTexture, sourceRectangle, color);
+			spriteBatch.Draw(stringTexture, destinationRectangle, color);
 		}
 
 		public bool CheckCollision(Vector2 start, Vector2 end)
