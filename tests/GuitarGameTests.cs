@@ -13,7 +13,7 @@ using Xunit;
 
 namespace GuitarGame.Tests
 {
-    public class JobTests
+    public class GuitarGameTests
     {
         static readonly string[] LeftColumn = { "5", "6", "7", "8", "9" };
         static readonly GestureSample Release = new GestureSample(GestureType.DragComplete, default, default);
